@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Ends the game as soon as this object is spawned, using the first Endgame found in the scene.
+/// </summary>
+public class Ender : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+		Endgame end = FindObjectOfType<Endgame>();
+		end.End();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
