@@ -33,7 +33,9 @@ public class GridManager : MonoBehaviour {
 	public void ClearWater() {
 		for (int row = 0; row < rows; row++) {
 			for (int col = 0; col < cols; col++) {
-
+				if (grid[col, row] is WaterController) {
+					ReplaceTile(defaultTile, col, row);
+				}
 			}
 		}
 	}

@@ -35,6 +35,7 @@ public class WaterController : Tile {
 
 	private void CheckEndGame() {
 		if(GetCol() == 0 && strength > 1) {
+			FindObjectOfType<Endgame>().End();
 		}
 	}
 
