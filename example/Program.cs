@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 public static class Program {
-	public const float Frame = 1f / 50;
+	private const float Frame = 1f / 50;
 	private const int TileLayer = 8;
 	private const string Commands = "commands: mouse C R | left S | right S | key A|D|Space|Escape S | wait S | press TYPE METHOD [ARG]";
 

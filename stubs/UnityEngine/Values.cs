@@ -71,7 +71,7 @@ namespace UnityEngine {
 		/// </summary>
 		internal override Component Clone() {
 			var copy = (Renderer)base.Clone();
-			copy.materials = Array.ConvertAll(materials, m => new Material { name = m.name, color = m.color });
+			copy.materials = Array.ConvertAll(materials, m => new Material { color = m.color });
 			return copy;
 		}
 	}
