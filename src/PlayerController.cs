@@ -226,6 +226,8 @@ public class PlayerController : MonoBehaviour
 		if (_SelectedObject != null) {
 			_SetMaterialAlpha(1, _SelectedObject);
 		}
+		_SelectedObject = null;
+		_SelectedTile = null;
 		if (_TempBuildObject != null) {
 			Destroy(_TempBuildObject);
 		}

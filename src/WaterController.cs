@@ -81,7 +81,7 @@ public class WaterController : Tile {
 		}
 	}
 
-	public void SetStrength(int str) {
+	public override void SetStrength(int str) {
 		strength = str;
 		// Raises or lowers two child objects by 0.1 per strength point to show the water level.
 		// Water prefabs need at least two children.

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -88,6 +89,23 @@ public class GameTests {
 		Program.Play("left 0.6");
 		Assert.Equal("trench", Type(3, 2));
 		Assert.Equal("x 2", Label());
+
+		// Off the grid neither button acts on the tile last pointed at, and pointing back at it
+		// shows the cursor there again.
+		Program.Play("mouse 5 4");
+		Program.Play("wait 0.02");
+		Program.Play("mouse 20 20");
+		Console.SetOut(output = new StringWriter());
+		Program.Play("left 0.2");
+		Program.Play("right 0.2");
+		Console.SetOut(console);
+		Assert.Empty(output.ToString());
+		Program.Play("mouse 5 4");
+		Program.Play("wait 0.02");
+		var player = Object.FindObjectOfType<PlayerController>();
+		var cursor = (GameObject)typeof(PlayerController).GetField("_CursorInstance", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player);
+		Assert.True(cursor != null);
+		Assert.Equal(new Vector3(5, 0, 4), cursor.transform.position);
 	}
 
 	[Fact]
