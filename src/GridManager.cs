@@ -20,7 +20,7 @@ public class GridManager : MonoBehaviour {
 	private void BuildGrid() {
 		for (int row = 0; row < rows; row++) {
 			for (int col = 0; col < cols; col++) {
-				GameObject newTile = Instantiate(defaultTile, new Vector3(col, 0, row), Quaternion.identity) as GameObject;
+				GameObject newTile = Instantiate(defaultTile, new Vector3(col, 0, row), Quaternion.identity);
 				grid[col, row] = newTile.GetComponent<Tile>();
 				grid[col, row].SetGrid(this, col, row);
 			}
@@ -57,7 +57,7 @@ public class GridManager : MonoBehaviour {
 			return null;
 		}
 
-		var newTile = Instantiate(tile, new Vector3(col, 0, row), tile.transform.rotation) as GameObject;
+		var newTile = Instantiate(tile, new Vector3(col, 0, row), tile.transform.rotation);
 		Destroy(GetTile(col, row).gameObject);
 		grid[col, row] = newTile.GetComponent<Tile>();
 		newTile.GetComponent<Tile>().SetGrid(this, col, row);
@@ -76,7 +76,7 @@ public class GridManager : MonoBehaviour {
 			return null;
 		}
 
-		var newTile = Instantiate(tile, new Vector3(col, 0, row) + offset, tile.transform.rotation) as GameObject;
+		var newTile = Instantiate(tile, new Vector3(col, 0, row) + offset, tile.transform.rotation);
 		Destroy(GetTile(col, row).gameObject);
 		grid[col, row] = newTile.GetComponent<Tile>();
 		newTile.GetComponent<Tile>().SetGrid(this, col, row);

@@ -40,7 +40,7 @@ public class PlayerController : MonoBehaviour
 	void Start()
 	{
 		// Creates a cursor prefab to work with.
-		_CursorInstance = Instantiate(_Cursor, _Cursor.transform.position, Quaternion.identity) as GameObject;
+		_CursorInstance = Instantiate(_Cursor, _Cursor.transform.position, Quaternion.identity);
 		// The Start instance is hidden; each new selection creates its own cursor.
 		_CursorInstance.SetActive(false);
 
@@ -68,7 +68,7 @@ public class PlayerController : MonoBehaviour
 					_SoundSource.PlayOneShot(_DigSound);
 				}
 				if(Input.GetMouseButtonDown(0)) {
-					_ParticleInstance = Instantiate(_DigParticles, new Vector3(_SelectedTile.GetCol(), 0f, _SelectedTile.GetRow()) + _DigParticles.transform.position, _DigParticles.transform.rotation) as GameObject;
+					_ParticleInstance = Instantiate(_DigParticles, new Vector3(_SelectedTile.GetCol(), 0f, _SelectedTile.GetRow()) + _DigParticles.transform.position, _DigParticles.transform.rotation);
 				}
 			}
 			_LeftClickTimer += Time.deltaTime;
@@ -120,7 +120,7 @@ public class PlayerController : MonoBehaviour
 		var amount = _RightClickTimer / maxTime;
 
 		if (_TempBuildObject == null) {
-			_TempBuildObject = Instantiate(upgradeObject, new Vector3(_SelectedTile.GetCol(), 0f, _SelectedTile.GetRow()) + upgradeTile.transform.position, upgradeTile.transform.rotation) as GameObject;
+			_TempBuildObject = Instantiate(upgradeObject, new Vector3(_SelectedTile.GetCol(), 0f, _SelectedTile.GetRow()) + upgradeTile.transform.position, upgradeTile.transform.rotation);
 			// The ghost's physics parts are removed so the tile raycast keeps hitting the tile
 			// underneath.
 			Destroy(_TempBuildObject.GetComponent<Rigidbody>());
@@ -192,7 +192,7 @@ public class PlayerController : MonoBehaviour
 		_SelectedObject = selectObj;
 
 		// Creates a cursor prefab to work with.
-		_CursorInstance = Instantiate(_Cursor, _Cursor.transform.position, Quaternion.identity) as GameObject;
+		_CursorInstance = Instantiate(_Cursor, _Cursor.transform.position, Quaternion.identity);
 
 		// Gets a reference to the script of the object we're working with.
 		_SelectedTile = _SelectedObject.GetComponent<Tile>();

@@ -82,11 +82,11 @@ namespace UnityEngine {
 			return !(a == b);
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			var copy = ((GameObject)original).Copy(null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
+			var copy = (original as GameObject).Copy(null);
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			return copy;
+			return copy as T;
 		}
 
 		/// <summary>
