@@ -39,8 +39,6 @@ public class CameraMove : MonoBehaviour
 	/// the stored distance before looking at the target.
 	/// </summary>
 	private void _UpdateCameraPosition() {
-		var y = transform.position.y;
-
 		transform.position = new Vector3(_LookAt.transform.position.x, transform.position.y, _LookAt.transform.position.z);
 		transform.localEulerAngles = new Vector3(0, _Rotation, 0);
 

@@ -6,8 +6,7 @@ using UnityEngine;
 public class Ender : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
-		Endgame end = FindObjectOfType<Endgame>();
-		end.End();
+		FindObjectOfType<Endgame>().End();
 	}
 	
 	// Update is called once per frame

@@ -26,7 +26,7 @@ public class GridManager : MonoBehaviour {
 			}
 		}
 		// The castle always goes in column 0, row 3, so the grid needs more than three rows.
-		var castle = ReplaceTileOffset(castleTile, 0, 3, castleTile.transform.position);
+		ReplaceTileOffset(castleTile, 0, 3, castleTile.transform.position);
 
 	}
 

@@ -97,7 +97,6 @@ public class WaterController : Tile {
 		// until its level is, at most, equal to this level.
 		Tile flowToTile = parentGrid.GetTile(col, row);
 
-		GameObject sandObj;
 		// Each round trades one strength from each side until one of them drops to 1.
 		while(flowToTile.strength > 1 && this.strength > 1) {
 			SetStrength(this.strength - 1);
@@ -110,8 +109,7 @@ public class WaterController : Tile {
 					parentGrid.ReplaceTile(UpgradesTo, col, row);
 					return;
 				}
-				sandObj = parentGrid.ReplaceTileOffset(flowToTile.DowngradesTo, col, row, new Vector3(0f, flowToTile.transform.position.y, 0f));
-				flowToTile = sandObj.GetComponent<Tile>();
+				flowToTile = parentGrid.ReplaceTileOffset(flowToTile.DowngradesTo, col, row, new Vector3(0f, flowToTile.transform.position.y, 0f)).GetComponent<Tile>();
 				break;
 			}
 		}
@@ -121,8 +119,7 @@ public class WaterController : Tile {
 			// The new water cell gets this cell's strength after a one-point loss, so the flow
 			// weakens as it spreads; e.g. 5 gives 4.
 			SetStrength(this.strength - 1);
-			GameObject tile = parentGrid.ReplaceTile(waterTile.GetComponent<WaterPrefabHolder>().GetPrefab(), col, row);
-			tile.GetComponent<WaterController>().SetStrength(strength);
+			parentGrid.ReplaceTile(waterTile.GetComponent<WaterPrefabHolder>().GetPrefab(), col, row).GetComponent<WaterController>().SetStrength(strength);
 			return;
 		}
 	}
